@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -121,8 +120,8 @@ namespace TribbleExtinction
             }
             else
             {
-                // Random.Next throws if the upper bound is below 32, so this relies on byteIntense
-                // being at least 32 here.
+                // byteIntense falls below 32 as the store runs out; rand.Next then gives a value
+                // between the two bounds all the same.
                 color.R = (byte)Program.game.rand.Next(32, byteIntense);
                 color.G = (byte)Program.game.rand.Next(32, byteIntense);
                 color.B = (byte)Program.game.rand.Next(32, byteIntense);

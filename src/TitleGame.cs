@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -40,6 +39,10 @@ namespace TribbleExtinction
             graphics.PreferredBackBufferWidth = 896;
             graphics.PreferredBackBufferHeight = 640;
             graphics.ApplyChanges();
+            // The drawable follows the new window size only after a swap and another reset;
+            // without them the first screen draws into the old 800 by 480 corner.
+            Program.masterGame.GraphicsDevice.Present();
+            Program.masterGame.GraphicsDevice.Reset();
             spriteBatch = new SpriteBatch(Program.masterGame.GraphicsDevice);
 
             // One second of grace so the click that opened this screen, or a held button, cannot
