@@ -113,14 +113,13 @@ namespace TribbleExtinction
                 pos.Y += .7f * (float)Math.Sin(angle);
                 
                 #region "edges of screen"
-                // Creatures may go up to 10 px past the screen before bouncing. The X reflection
-                // assumes the angle is in 0..2pi, which wandering and Atan2 do not guarantee.
+                // Creatures may go up to 10 px past the screen before bouncing.
                 if (pos.X < -10)
                 {
                     pos.X = -10;
                     if (angle < Math.PI)
                         angle = (float)(Math.PI - angle);
-                    if (angle > Math.PI)
+                    else if (angle > Math.PI)
                         angle = (float)(Math.PI * 3 - angle);
                 }
                 else if (pos.X > 906)
@@ -128,7 +127,7 @@ namespace TribbleExtinction
                     pos.X = 906;
                     if (angle < Math.PI)
                         angle = (float)(Math.PI - angle);
-                    if (angle > Math.PI)
+                    else if (angle > Math.PI)
                         angle = (float)(Math.PI * 3 - angle);
                 }
                 if (pos.Y < -10)

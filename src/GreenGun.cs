@@ -39,6 +39,8 @@ namespace TribbleExtinction
             if (Vector2.DistanceSquared(Program.game.myPlayer.shipPosition, firingTar) > 10000)
             {
                 firing = true;
+                firingFrame = 0;
+                sumTime = 0;
                 firingSound.Play();
                 Program.game.myPlayer.ResourceGreen -= 3;
                 for (int i = 0; i < Program.game.enemies.Count; i++)

@@ -46,6 +46,8 @@ namespace TribbleExtinction
             {
                 firingSound.Play();
                 firing = true;
+                firingFrame = 0;
+                sumTime = 0;
 
                 Program.game.myPlayer.ResourceRed -= 3;
                 // Removing shifts later items down, so i is stepped back to check the enemy that

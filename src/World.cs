@@ -57,7 +57,7 @@ namespace TribbleExtinction
                         for (int x = 0; x < gridWidth; x++)
                             for (int y = 0; y < gridHeight; y++)
                                 if (i != x || j != y)
-                                    map[i, j].tendencies[tempMap[x, y].TileType] += 1 / (Math.Abs(j - y) + Math.Abs(x - i));
+                                    map[i, j].tendencies[tempMap[x, y].TileType] += 1.0 / (Math.Abs(j - y) + Math.Abs(x - i));
                                 else
                                     map[i, j].tendencies[tempMap[x, y].TileType] += 2.0;
                         map[i, j].regenTile();

@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -123,6 +124,15 @@ namespace TribbleExtinction.Tests
             game.Update(Play.Time(1 / 60.0));
             Assert.Equal(new Vector2(48, 48), player.dronePos);
             Assert.Equal(4, Play.Get<int>(player, "drones"));
+
+            FieldInfo angle = typeof(Enemy).GetField("angle", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach ((float x, float heading) in new[] { (-10f, -2.5f), (906f, -0.5f) })
+            {
+                Enemy atEdge = Play.Creature(game, x, 400);
+                angle.SetValue(atEdge, heading);
+                atEdge.update(Play.Time(1 / 60.0), player.dronePos);
+                Assert.Equal(x < 0, Math.Cos((float)angle.GetValue(atEdge)) > 0);
+            }
         });
 
         [Fact]
@@ -133,10 +143,16 @@ namespace TribbleExtinction.Tests
             Play.Creature(game, 590, 400);
             Enemy missed = Play.Creature(game, 600, 400);
             Enemy nearBase = Play.Creature(game, 150, 80);
-            new RedGun(game).update(Play.Mouse(500, 400, Down, Up), Play.Time(1 / 60.0));
+            RedGun gun = new RedGun(game);
+            for (int i = 0; i < 5; i++)
+                gun.update(Play.Mouse(500, 400, Up, Up), Play.Time(0.151));
+            gun.update(Play.Mouse(500, 400, Down, Up), Play.Time(1 / 60.0));
             Assert.Equal(new[] { missed, nearBase }, game.enemies);
             Assert.Equal(7, game.myPlayer.ResourceRed);
             Assert.Single(game.EffectList);
+            for (int i = 0; i < 2; i++)
+                gun.update(Play.Mouse(600, 400, Down, Up), Play.Time(0.151));
+            Assert.Equal(7, game.myPlayer.ResourceRed);
 
             new RedGun(game).update(Play.Mouse(150, 80, Down, Up), Play.Time(1 / 60.0));
             Assert.Equal(2, game.enemies.Count);
@@ -154,9 +170,15 @@ namespace TribbleExtinction.Tests
             Enemy hit = Play.Creature(game, 500, 400);
             Enemy neighbour = Play.Creature(game, 525, 400);
             Enemy far = Play.Creature(game, 700, 400);
-            new GreenGun(game).update(Play.Mouse(500, 400, Up, Down), Play.Time(1 / 60.0));
+            GreenGun gun = new GreenGun(game);
+            for (int i = 0; i < 15; i++)
+                gun.update(Play.Mouse(500, 400, Up, Up), Play.Time(0.151));
+            gun.update(Play.Mouse(500, 400, Up, Down), Play.Time(1 / 60.0));
             Assert.True(hit.poisoned);
             Assert.False(neighbour.poisoned);
+            Assert.Equal(7, game.myPlayer.ResourceGreen);
+            for (int i = 0; i < 2; i++)
+                gun.update(Play.Mouse(500, 400, Up, Down), Play.Time(0.151));
             Assert.Equal(7, game.myPlayer.ResourceGreen);
 
             game.Update(Play.Time(1 / 60.0));
