@@ -179,6 +179,7 @@ namespace TribbleExtinction
                 MyGame.Background = Program.masterGame.Content.Load<Texture2D>("Win");
                 MyGame.Initialize();
                 Program.masterGame.ChildGame = MyGame;
+                spriteBatch.Dispose();
             }
 
             if (myPlayer.DeathTimer < 0)
@@ -187,6 +188,7 @@ namespace TribbleExtinction
                 MyGame.Background = Program.masterGame.Content.Load<Texture2D>("Lose");
                 MyGame.Initialize();
                 Program.masterGame.ChildGame = MyGame;
+                spriteBatch.Dispose();
             }
         }
 

@@ -61,6 +61,7 @@ namespace TribbleExtinction
                 MyGame.Initialize();
                 // Setting ChildGame makes the tutorial the active screen from the next frame.
                 Program.masterGame.ChildGame = MyGame;
+                spriteBatch.Dispose();
             }
 
             prevMouse = cSate;

@@ -297,7 +297,7 @@ namespace TribbleExtinction
 
             Color playerColor = Color.White;
             playerColor.G = playerColor.B = (byte)(255 - shipCorruptionNow);
-            spriteBatch.Draw(shipTex, shipPosition, null, Color.White, 0,
+            spriteBatch.Draw(shipTex, shipPosition, null, playerColor, 0,
                 new Vector2((float)(shipTex.Width / 2), (float)(shipTex.Height / 2)), .5f, SpriteEffects.None, 0);
 
             ResourceRender(ResourceBlue, resourceBTex, spriteBatch);

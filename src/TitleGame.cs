@@ -75,6 +75,7 @@ namespace TribbleExtinction
                 // Replacing ChildGame hands the next frame to the new screen; this one keeps
                 // running to the end of this Update.
                 Program.masterGame.ChildGame = MyGame;
+                spriteBatch.Dispose();
             }
 
             prevMouse = cSate;
