@@ -3,7 +3,7 @@ using Xunit;
 
 namespace TribbleExtinction.Tests
 {
-    /// <summary>The rules the jobs rest on: the shared random sequence and the weighted tile pick.</summary>
+    /// <summary>The rules play rests on: the shared random sequence and the weighted tile pick.</summary>
     public class RuleTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace TribbleExtinction.Tests
 {
     /// <summary>
-    /// Job 1 as a player meets it: the program started in its own process, its window read back
+    /// The start as a player meets it: the program started in its own process, its window read back
     /// from the X display and clicked with the real mouse.
     /// </summary>
     public class StartTest

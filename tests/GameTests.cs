@@ -8,8 +8,8 @@ using Xunit;
 
 namespace TribbleExtinction.Tests
 {
-    /// <summary>One test for each job of shared/GAME.md, driving the game's own classes.</summary>
-    public class JobTests
+    /// <summary>One test for each thing the game does in play, driving the game's own classes.</summary>
+    public class GameTests
     {
         const ButtonState Down = ButtonState.Pressed, Up = ButtonState.Released;
 
