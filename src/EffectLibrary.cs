@@ -27,13 +27,13 @@ namespace TribbleExtinction
         /// Progress starts 0.5 s above duration, so the blob shows fully opaque for 0.5 s and then
         /// fades over 1 s.
         /// </summary>
-        public Effect CreateRedBlob(Vector2 Positon)
+        public Effect CreateRedBlob(Vector2 Position)
         {
             Effect e = new Effect();
             e.duration = 1f;
             e.progress = 1.5f;
             e.scale = 2.5f;
-            e.position = Positon;
+            e.position = Position;
             e.spin = 1f;
             e.texture = RedBlob;
 
@@ -43,7 +43,7 @@ namespace TribbleExtinction
         /// <summary>
         /// Ten blobs, staggered by 0.05 s and shrinking by 0.1 each. Odd ones spin the other way.
         /// </summary>
-        public void CreateRedBlobExplosion(Vector2 Positon)
+        public void CreateRedBlobExplosion(Vector2 Position)
         {
             for (int i = 0; i < 10; i++)
             {
@@ -54,7 +54,7 @@ namespace TribbleExtinction
                 x = (x * x / 3) * Math.Sign(x);
                 y = (y * y / 3) * Math.Sign(y);
                 Vector2 Rand = new Vector2(x, y);
-                Effect RE = CreateRedBlob(Positon + Rand);
+                Effect RE = CreateRedBlob(Position + Rand);
                 RE.progress -= (float)i/20;
                 RE.scale = 2.5f - (float)i/10;
                 if ((i&1) == 1)
@@ -63,33 +63,33 @@ namespace TribbleExtinction
             }
         }
 
-        public void CreateHugeRedBlob(Vector2 Positon)
+        public void CreateHugeRedBlob(Vector2 Position)
         {
             float x = Program.game.rand.Next(-15, 15);
             float y = Program.game.rand.Next(-15, 15);
             x = (x * x / 3) * Math.Sign(x);
             y = (y * y / 3) * Math.Sign(y);
             Vector2 Rand = new Vector2(x, y);
-            Effect RE = CreateRedBlob(Positon + Rand);
+            Effect RE = CreateRedBlob(Position + Rand);
             RE.progress = 1.5f;
             RE.scale = 10;
             Program.game.EffectList.Add(RE);
         }
 
-        public Effect CreateDust(Vector2 Positon)
+        public Effect CreateDust(Vector2 Position)
         {
             Effect e = new Effect();
             e.duration = 3f;
             e.progress = 2.5f;
             e.scale = 2.5f;
-            e.position = Positon;
+            e.position = Position;
             e.spin = 0f;
             e.texture = Dust;
             
             return e;
         }
         
-        public void CreateDustPuffs(Vector2 Positon)
+        public void CreateDustPuffs(Vector2 Position)
         {
             for (int i = 0; i < 40; i++)
             {
@@ -98,7 +98,7 @@ namespace TribbleExtinction
                 x = (x * x / 4) * Math.Sign(x);
                 y = (y * y / 4) * Math.Sign(y);
                 Vector2 Rand = new Vector2(x, y);
-                Effect RE = CreateDust(Positon + Rand);
+                Effect RE = CreateDust(Position + Rand);
                 RE.progress -= (float)i / 70;
                 // Puffs farther from the center are drawn smaller. The offset is at most 25 + 25 =
                 // 50, giving about 1.18.
@@ -107,27 +107,27 @@ namespace TribbleExtinction
             }
         }
 
-        public void CreateBloodSplat(Vector2 Positon)
+        public void CreateBloodSplat(Vector2 Position)
         {
             Effect e = new Effect();
             e.duration = .3f;
             e.progress = 1.0f;
             // Scale ranges from 0.25 to 0.5.
             e.scale = (float)(Program.game.rand.NextDouble()+1)/4;
-            e.position = Positon;
+            e.position = Position;
             e.angle = (float)Program.game.rand.NextDouble() * 6.28f;
             e.texture = Blood;
 
             Program.game.EffectList.Add(e);
         }
 
-        public void CreatePoisonSplat(Vector2 Positon)
+        public void CreatePoisonSplat(Vector2 Position)
         {
             Effect e = new Effect();
             e.duration = .3f;
             e.progress = 1.0f;
             e.scale = (float)Program.game.rand.NextDouble() + 1;
-            e.position = Positon;
+            e.position = Position;
             e.angle = (float)Program.game.rand.NextDouble() * 6.28f;
             e.spin = .5f;
             e.texture = Poison;

@@ -47,11 +47,11 @@ namespace TribbleExtinction
             bool MouseReleased = false;
 
             Timer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
-            MouseState cSate = Mouse.GetState();
+            MouseState cState = Mouse.GetState();
             // A release of any button counts; a button held on entry only counts once let go.
-            if (prevMouse.LeftButton == ButtonState.Pressed && cSate.LeftButton == ButtonState.Released
-                || prevMouse.MiddleButton == ButtonState.Pressed && cSate.MiddleButton == ButtonState.Released
-                || prevMouse.RightButton == ButtonState.Pressed && cSate.RightButton == ButtonState.Released)
+            if (prevMouse.LeftButton == ButtonState.Pressed && cState.LeftButton == ButtonState.Released
+                || prevMouse.MiddleButton == ButtonState.Pressed && cState.MiddleButton == ButtonState.Released
+                || prevMouse.RightButton == ButtonState.Pressed && cState.RightButton == ButtonState.Released)
                 MouseReleased = true;
 
             if (Timer < 0 && MouseReleased)
@@ -64,7 +64,7 @@ namespace TribbleExtinction
                 spriteBatch.Dispose();
             }
 
-            prevMouse = cSate;
+            prevMouse = cState;
             base.Update(gameTime);
         }
 

@@ -13,7 +13,7 @@ namespace TribbleExtinction
     /// </summary>
     public class Node
     {
-        static Texture2D node = null;
+        static Texture2D nodeTex = null;
 
         SoundEffect nodeSound;
 
@@ -28,8 +28,8 @@ namespace TribbleExtinction
         public Node()
         {
             // The texture is shared by all nodes and loaded only by the first one.
-            if (node == null)
-                node = Program.masterGame.Content.Load<Texture2D>("Node");
+            if (nodeTex == null)
+                nodeTex = Program.masterGame.Content.Load<Texture2D>("Node");
             bool good = false;
 
             nodeSound = Program.masterGame.Content.Load<SoundEffect>("ResourceBeamLoop");
@@ -127,7 +127,7 @@ namespace TribbleExtinction
                 color.B = (byte)Program.game.rand.Next(32, byteIntense);
             }
 
-            spriteBatch.Draw(node, position, null, color, 0, new Vector2(node.Width / 2, node.Height / 2), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(nodeTex, position, null, color, 0, new Vector2(nodeTex.Width / 2, nodeTex.Height / 2), 1, SpriteEffects.None, 0);
         }
     }
 }

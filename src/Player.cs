@@ -155,10 +155,10 @@ namespace TribbleExtinction
                 for (int i = Program.game.enemyCount-1; i >= 0; i--)
                 {
                     Enemy enem = Program.game.enemies[i];
-                    float a = (enem.pos-shipPosition).LengthSquared();
+                    float sDist = (enem.pos-shipPosition).LengthSquared();
                     // The cleared radius grows as WinTimer falls. With WinTimer at 1.5 the right
                     // side is 0.5, so enemies within sqrt(500000), about 707 px, are removed.
-                    if((a / (1000000f) < (1f-WinTimer/3f)))
+                    if((sDist / (1000000f) < (1f-WinTimer/3f)))
                     {
                         Program.game.effectLibrary.CreateBloodSplat(enem.pos);
                         Program.game.enemyCount--;

@@ -59,12 +59,12 @@ namespace TribbleExtinction
             bool MouseReleased = false;
 
             Timer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
-            MouseState cSate = Mouse.GetState();
+            MouseState cState = Mouse.GetState();
             // Acts on release, not press, so a button already held on arrival only counts once it
             // is let go.
-            if (prevMouse.LeftButton == ButtonState.Pressed && cSate.LeftButton == ButtonState.Released
-                || prevMouse.MiddleButton == ButtonState.Pressed && cSate.MiddleButton == ButtonState.Released
-                || prevMouse.RightButton == ButtonState.Pressed && cSate.RightButton == ButtonState.Released)
+            if (prevMouse.LeftButton == ButtonState.Pressed && cState.LeftButton == ButtonState.Released
+                || prevMouse.MiddleButton == ButtonState.Pressed && cState.MiddleButton == ButtonState.Released
+                || prevMouse.RightButton == ButtonState.Pressed && cState.RightButton == ButtonState.Released)
                     MouseReleased = true;
 
             if (Timer < 0 && MouseReleased)
@@ -78,7 +78,7 @@ namespace TribbleExtinction
                 spriteBatch.Dispose();
             }
 
-            prevMouse = cSate;
+            prevMouse = cState;
             base.Update(gameTime);
         }
 
