@@ -102,7 +102,7 @@ namespace TribbleExtinction
                 RE.progress -= (float)i / 70;
                 // Puffs farther from the center are drawn smaller. The offset is at most 25 + 25 =
                 // 50, giving about 1.18.
-                RE.scale = 2.5f - (float)(Math.Abs(x)+Math.Abs(y))/38;
+                RE.scale = 2.5f - (Math.Abs(x)+Math.Abs(y))/38;
                 Program.game.EffectList.Add(RE);
             }
         }
@@ -163,7 +163,7 @@ namespace TribbleExtinction
                 if (progress <= duration)
                     c.A = (byte)(255 * (progress / duration));
                 spriteBatch.Draw(texture, position, null, c, angle,
-                    new Vector2((float)(texture.Width / 2), (float)(texture.Height / 2)), scale, SpriteEffects.None, 0);
+                    new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, 0);
             }
         }
     }

@@ -49,14 +49,12 @@ namespace TribbleExtinction
             shade.B = (byte)Program.game.rand.Next(160, 255);
             angle = (float)(Program.game.rand.NextDouble() * Math.PI * 2);
             cFrame = Program.game.rand.Next(0, 12);
-            life = (int)(100);
+            life = 100;
             Center = new Vector2(size/2, size/2);
         }
 
         public void update(GameTime cTime, Vector2 playerPos)
         {
-            RandomGood rand = Program.game.rand;
-
             // Milliseconds since the last animation frame, seeded randomly so creatures do not
             // animate in step.
             sumTime += cTime.ElapsedGameTime.Milliseconds;
@@ -92,7 +90,6 @@ namespace TribbleExtinction
                 {
                     // The X term is negated twice, so this is just the heading toward the base.
                     angle = (float)Math.Atan2(Program.game.myPlayer.shipPosition.Y - this.pos.Y, -(pos.X - Program.game.myPlayer.shipPosition.X));
-                    angle = (float)(angle);
                 }
                 else if (dDist < 100)
                 {
@@ -102,7 +99,6 @@ namespace TribbleExtinction
                 else if (dDist < 4096)
                 {
                     angle = (float)Math.Atan2(playerPos.Y - this.pos.Y, -(pos.X - playerPos.X));
-                    angle = (float)(angle);
                 }
                 else
                 {
@@ -133,18 +129,12 @@ namespace TribbleExtinction
                 if (pos.Y < -10)
                 {
                     pos.Y = -10;
-                    if (angle > Math.PI / 2 && angle < 3 * Math.PI / 2)
-                        angle = (float)(2 * Math.PI - angle);
-                    else
-                        angle = (float)(2 * Math.PI - angle);
+                    angle = (float)(2 * Math.PI - angle);
                 }
                 else if (pos.Y > 650)
                 {
                     pos.Y = 650;
-                    if (angle > Math.PI / 2 && angle < 3 * Math.PI / 2)
-                        angle = (float)(2 * Math.PI - angle);
-                    else
-                        angle = (float)(2 * Math.PI - angle);
+                    angle = (float)(2 * Math.PI - angle);
                 }
                 #endregion
             }
@@ -163,7 +153,7 @@ namespace TribbleExtinction
         public void render(SpriteBatch spriteBatch)
         {
             // Cells are 20x20 and eight to a row, so frame 9 is at (20, 20).
-            Rectangle tempRectangle = new Rectangle((cFrame % 8) * 20, (int)Math.Floor((float)cFrame / 8)*20, 20, 20);
+            Rectangle tempRectangle = new Rectangle((cFrame % 8) * 20, cFrame / 8 * 20, 20, 20);
             if(biting)
                 spriteBatch.Draw(skugs_chomp4, pos, tempRectangle, shade, angle, Center, .5f, SpriteEffects.None, 0);
             else

@@ -151,7 +151,7 @@ namespace TribbleExtinction
             // can pass 500 by up to 4.
             if (enemyProgress > 0.3)
             {
-                enemyProgress -= (float)0.3;
+                enemyProgress -= 0.3f;
                 if (enemyCount < enemyMax)
                 {
                     for (int i = 0; i < enemyRate; i++)

@@ -173,18 +173,14 @@ namespace TribbleExtinction
             float cMax = droneVelocityMax;
             cMax -= droneCorruptionCount / 7f;
             #region "keyboard"
-            // Set by every move key except Left, and never read afterwards.
-            bool noSpeedRed = false;
             //up n' down
             if (keybState.IsKeyDown(Keys.Up) == true || keybState.IsKeyDown(Keys.W) == true)
             {
                 droneVelocity.Y -= droneMomentumAdd;
-                noSpeedRed = true;
             }
             else if (keybState.IsKeyDown(Keys.Down) == true || keybState.IsKeyDown(Keys.S) == true)
             {
                 droneVelocity.Y += droneMomentumAdd;
-                noSpeedRed = true;
             }
             else
             {
@@ -200,7 +196,6 @@ namespace TribbleExtinction
             if (keybState.IsKeyDown(Keys.Right) == true || keybState.IsKeyDown(Keys.D) == true)
             {
                 droneVelocity.X += droneMomentumAdd;
-                noSpeedRed = true;
             }
             else if (keybState.IsKeyDown(Keys.Left) == true || keybState.IsKeyDown(Keys.A) == true)
             {
@@ -268,8 +263,7 @@ namespace TribbleExtinction
 
                 // Gets the fraction past the last whole step as alpha. For 43: (43 - 40) * 25 =
                 // 75.
-                byte temp = (byte)((Resource - defaultResource * 10) * 25);
-                tempColor.A = temp;
+                tempColor.A = (byte)((Resource - defaultResource * 10) * 25);
                 defaultResource++;
                 // Overlay frame, one past the base frame. For 43, defaultResource is 5 after the
                 // increment, so this is tile 6 in row 0.
@@ -292,13 +286,13 @@ namespace TribbleExtinction
                 float x = (float)Math.Cos(i * 3.1415 / 2.5 + .2) * shipTex.Width / 5.8f;
                 float y = (float)Math.Sin(i * 3.1415 / 2.5 + .2) * shipTex.Width / 7.5f;
                 spriteBatch.Draw(droneTex, new Vector2(shipPosition.X+x,shipPosition.Y+y), null, Color.Gray, droneAngle,
-                    new Vector2((float)(droneTex.Width / 2), (float)(droneTex.Height / 2)), droneScale, SpriteEffects.None, 0);
+                    new Vector2(droneTex.Width / 2, droneTex.Height / 2), droneScale, SpriteEffects.None, 0);
             }
 
             Color playerColor = Color.White;
             playerColor.G = playerColor.B = (byte)(255 - shipCorruptionNow);
             spriteBatch.Draw(shipTex, shipPosition, null, playerColor, 0,
-                new Vector2((float)(shipTex.Width / 2), (float)(shipTex.Height / 2)), .5f, SpriteEffects.None, 0);
+                new Vector2(shipTex.Width / 2, shipTex.Height / 2), .5f, SpriteEffects.None, 0);
 
             ResourceRender(ResourceBlue, resourceBTex, spriteBatch);
             ResourceRender(ResourceGreen, resourceGTex, spriteBatch);
@@ -318,18 +312,18 @@ namespace TribbleExtinction
 
             if (Win)
                 spriteBatch.Draw(WinBlast, shipPosition, null, Color.White, 0,
-                    new Vector2((float)(WinBlast.Width / 2), (float)(WinBlast.Height / 2)), 2*(3-WinTimer), SpriteEffects.None, 0);
+                    new Vector2(WinBlast.Width / 2, WinBlast.Height / 2), 2*(3-WinTimer), SpriteEffects.None, 0);
 
             // The oldest point is drawn smallest (scale 0) and the newest largest, and all are
             // drawn before the drone so it sits on top.
             for (int i = 9; i >= 0; i--)
             {
                 spriteBatch.Draw(droneTrailTex, DroneTrail[i], null, Color.White, 0,
-                        new Vector2((float)(droneTrailTex.Width / 2), (float)(droneTrailTex.Height / 2)), ((float)i) / 10 * droneScale, SpriteEffects.None, 0);
+                        new Vector2(droneTrailTex.Width / 2, droneTrailTex.Height / 2), ((float)i) / 10 * droneScale, SpriteEffects.None, 0);
             }
 
             spriteBatch.Draw(droneTex, dronePos, null, Color.White, droneAngle,
-                    new Vector2((float)(droneTex.Width/2), (float)(droneTex.Height/2)), droneScale, SpriteEffects.None, 0);
+                    new Vector2(droneTex.Width/2, droneTex.Height/2), droneScale, SpriteEffects.None, 0);
 
         }
     }
