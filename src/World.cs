@@ -27,10 +27,10 @@ namespace TribbleExtinction
             this.tileSize = tileSize;
             tileTex = new Texture2D[4];
             map = new Tile[gridWidth, gridHeight];
-            tileTex[0] = Program.masterGame.Content.Load<Texture2D>("Forest");
-            tileTex[1] = Program.masterGame.Content.Load<Texture2D>("grass");
-            tileTex[2] = Program.masterGame.Content.Load<Texture2D>("rocky");
-            tileTex[3] = Program.masterGame.Content.Load<Texture2D>("water");
+            tileTex[ForestTile] = Program.masterGame.Content.Load<Texture2D>("Forest");
+            tileTex[GrassTile] = Program.masterGame.Content.Load<Texture2D>("grass");
+            tileTex[RockyTile] = Program.masterGame.Content.Load<Texture2D>("rocky");
+            tileTex[WaterTile] = Program.masterGame.Content.Load<Texture2D>("water");
             for (int i = 0; i < gridWidth; i++)
                 for (int j = 0; j < gridHeight; j++)
                     map[i, j] = new Tile();
