@@ -63,8 +63,8 @@ namespace TribbleExtinction
             sumTime += cTime.ElapsedGameTime.Milliseconds;
             animTime += cTime.ElapsedGameTime.Milliseconds;
 
-            // Needs more than 2 blue so that the cost of 3 is covered. The firing flag limits
-            // shots to one per firing window.
+            // Needs more than 2 blue, so the cost of 3 leaves at most 1 below zero. The firing flag
+            // limits shots to one per firing window.
             if (cMouse.LeftButton == ButtonState.Pressed && Program.game.myPlayer.ResourceBlue > 2 && !firing)
             {
                 fire(new Vector2(cMouse.X, cMouse.Y));

@@ -58,7 +58,7 @@ namespace TribbleExtinction
         {
             sumTime += cTime.ElapsedGameTime.Milliseconds;
             angle = (float)Math.Atan2(cMouse.X - pos.X, -(cMouse.Y - pos.Y));
-            // More than 2 green is required so the 3-unit cost cannot start from below 3.
+            // More than 2 green is required, so the 3-unit cost leaves at most 1 below zero.
             if (cMouse.RightButton == ButtonState.Pressed && !firing && Program.game.myPlayer.ResourceGreen > 2)
             {
                 fire(new Vector2(cMouse.X, cMouse.Y));

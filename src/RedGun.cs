@@ -70,8 +70,8 @@ namespace TribbleExtinction
         {
             sumTime += cTime.ElapsedGameTime.Milliseconds;
             angle = (float)Math.Atan2(cMouse.X - pos.X, -(cMouse.Y - pos.Y));
-            // Needs more than 2 red, so a shot never takes ResourceRed below zero from a value
-            // above 2 (e.g. 2.5 - 3 is impossible, 3.1 - 3 = 0.1).
+            // Needs more than 2 red, so a shot takes ResourceRed at most 1 below zero (2.5 - 3 =
+            // -0.5, 3.1 - 3 = 0.1).
             if (cMouse.LeftButton == ButtonState.Pressed && Program.game.myPlayer.ResourceRed > 2 && !firing)
             {
                 fire(new Vector2(cMouse.X, cMouse.Y));
